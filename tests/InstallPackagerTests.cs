@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Diagnostics;
+using Xunit;
+
+namespace InstallPackager
+{
+    public class InstallPackagerTests
+    {
+        /// <summary>
+        /// Starts SuiteUpdatePackager.exe with mono, as a user does, with TMPDIR at tempFolder.
+        /// </summary>
+        private static Process Start(string tempFolder, params string[] args)
+        {
+            var startInfo = new ProcessStartInfo("mono", ["SuiteUpdatePackager.exe", .. args]) { RedirectStandardOutput = true };
+            startInfo.Environment["TMPDIR"] = tempFolder;
+            return Process.Start(startInfo);
+        }
+
+        /// <summary>
+        /// Runs the packager to its end and returns the lines SuiteUpdate.exe printed.
+        /// </summary>
+        private static string[] Run(string tempFolder, params string[] args)
+        {
+            using (Process packager = Start(tempFolder, args))
+            {
+                return packager.StandardOutput.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+            }
+        }
+
+        [Fact]
+        public void StartsSuiteUpdateWithTheArgumentsThenDeletesItsFolder()
+        {
+            string tempFolder = Directory.CreateTempSubdirectory().FullName;
+            Assert.Single(Run(tempFolder));
+            Assert.Equal(["a b c"], Run(tempFolder, "a", "b c")[1..]);
+            Assert.Empty(Directory.GetFileSystemEntries(tempFolder));
+        }
+
+        [Fact]
+        public void ShowsTheExceptionWhenSuiteUpdateCannotStartThenDeletesItsFolder()
+        {
+            // Mono can't start a program whose path holds a double quote.
+            string tempFolder = Directory.CreateTempSubdirectory("\"").FullName;
+            using (Process packager = Start(tempFolder))
+            {
+                Process.Start("xdotool", "search --sync --onlyvisible --name ^OK$").WaitForExit();
+                Assert.NotEmpty(Directory.GetFileSystemEntries(tempFolder));
+                Process.Start("xdotool", "key Return").WaitForExit();
+                Assert.Empty(packager.StandardOutput.ReadToEnd());
+                packager.WaitForExit();
+            }
+            Assert.Empty(Directory.GetFileSystemEntries(tempFolder));
+        }
+    }
+}
