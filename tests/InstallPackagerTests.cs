@@ -8,7 +8,7 @@ namespace InstallPackager
     public class InstallPackagerTests
     {
         /// <summary>
-        /// Starts SuiteUpdatePackager.exe with mono, as a user does, with TMPDIR at tempFolder.
+        /// Starts SuiteUpdatePackager.exe with mono and TMPDIR at tempFolder.
         /// </summary>
         private static Process Start(string tempFolder, params string[] args)
         {
@@ -18,13 +18,15 @@ namespace InstallPackager
         }
 
         /// <summary>
-        /// Runs the packager to its end and returns the lines SuiteUpdate.exe printed.
+        /// Runs the packager; checks SuiteUpdate.exe ran inside tempFolder and returns its arguments.
         /// </summary>
         private static string[] Run(string tempFolder, params string[] args)
         {
             using (Process packager = Start(tempFolder, args))
             {
-                return packager.StandardOutput.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+                string[] lines = packager.StandardOutput.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal(tempFolder, Path.GetDirectoryName(lines[0]));
+                return lines[1..];
             }
         }
 
@@ -32,8 +34,8 @@ namespace InstallPackager
         public void StartsSuiteUpdateWithTheArgumentsThenDeletesItsFolder()
         {
             string tempFolder = Directory.CreateTempSubdirectory().FullName;
-            Assert.Single(Run(tempFolder));
-            Assert.Equal(["a b c"], Run(tempFolder, "a", "b c")[1..]);
+            Assert.Empty(Run(tempFolder));
+            Assert.Equal(["a b c"], Run(tempFolder, "a", "b c"));
             Assert.Empty(Directory.GetFileSystemEntries(tempFolder));
         }
 

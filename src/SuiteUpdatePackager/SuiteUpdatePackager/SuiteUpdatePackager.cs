@@ -67,7 +67,7 @@ namespace InstallPackager
         {
             Process suiteUpdateProcess = new Process();
             var startInfo = new ProcessStartInfo();
-            startInfo.FileName = executablePath + @"\SuiteUpdate.exe";
+            startInfo.FileName = Path.Combine(executablePath, "SuiteUpdate.exe");
             if (cmdArguments != string.Empty)
                 startInfo.Arguments = "\"" + cmdArguments + "\"";
             try
