@@ -61,13 +61,13 @@ namespace InstallPackager
         /// <summary>
         /// Launch SuiteUpdate.exe from temp folder
         /// </summary>
-        /// <param name="executablePath"></param>
+        /// <param name="executableFolder"></param>
         /// <param name="cmdArguments"></param>
-        private static void LaunchSuiteUpdate(string executablePath, string cmdArguments = "")
+        private static void LaunchSuiteUpdate(string executableFolder, string cmdArguments = "")
         {
             Process suiteUpdateProcess = new Process();
             var startInfo = new ProcessStartInfo();
-            startInfo.FileName = Path.Combine(executablePath, "SuiteUpdate.exe");
+            startInfo.FileName = Path.Combine(executableFolder, "SuiteUpdate.exe");
             if (cmdArguments != string.Empty)
                 startInfo.Arguments = "\"" + cmdArguments + "\"";
             try
